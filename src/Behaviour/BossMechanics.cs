@@ -221,8 +221,6 @@ namespace Steampunk.Behaviour
         public virtual void CheckHit(Rectangle hand)
         {
             hitDetection.Hand = hand;
-
-            hitDetection.IsHit();
         }
 
 

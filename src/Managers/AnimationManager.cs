@@ -1,8 +1,5 @@
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
-using MonoGame.Extended.ECS.Systems;
-using Steampunk.Entities;
-using Steampunk.Factories;
 using Steampunk.Models;
 using Steampunk.Sprites;
 using System.Linq;

@@ -2,9 +2,7 @@ using System;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Media;
 using Steampunk.Sprites;
-using Steampunk.Factories;
 using Steampunk.Models;
-using Steampunk.Entities;
 
 namespace Steampunk.Managers
 {

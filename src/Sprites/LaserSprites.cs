@@ -1,5 +1,4 @@
 using Steampunk.Models;
-using Steampunk.Controls;
 using Steampunk.Managers;
 using Steampunk.Behaviour;
 
