@@ -1,0 +1,327 @@
+using System;
+using System.Collections.Generic;
+using Microsoft.Xna.Framework;
+using Microsoft.Xna.Framework.Graphics;
+using Steampunk.Behaviour;
+using Steampunk.Managers;
+using Steampunk.Models;
+using Steampunk.Sprites;
+using Xunit;
+using static Steampunk.Tests.GameFixture;
+
+namespace Steampunk.Tests
+{
+    public class FightTests
+    {
+        [Fact]
+        public void AttackOnTheBoss_Costs100OncePerHitWindow_BlinksAndGivesTheDashBack()
+        {
+            Fight();
+            var hits = HitDetection.HitInstance;
+            var health = HealthManager.HealthInstance;
+            hits.Attack = Rectangle.Empty;
+            for (var i = 0; i < 5; i++)
+                Step(0.25); // an earlier hit window closes
+            hits.HasDash = false;
+
+            hits.Attack = hits.BossHitBoxForPlayerAttack;
+            Step(0.016);
+            Assert.Equal(1900, health.BossHealth);
+            Assert.True(hits.HasDash);
+            Step(0.016);
+            Assert.True(Get<bool>(BossSprites.BossInstance, "bossHit"));
+
+            hits.Attack = hits.BossHitBoxForPlayerAttack;
+            for (var i = 0; i < 3; i++)
+                Step(0.25);
+            hits.Attack = hits.BossHitBoxForPlayerAttack;
+            Step(0.25); // the window closes after this frame's check
+            Assert.Equal(1900, health.BossHealth);
+            hits.Attack = hits.BossHitBoxForPlayerAttack;
+            Step(0.016);
+            Assert.Equal(1800, health.BossHealth);
+        }
+
+        [Fact]
+        public void HandLightningActiveLaserOrBossOnThePlayer_CostOneHealth_NotAgainDuringRecoil()
+        {
+            Fight();
+            var player = Sprite.Instance;
+            var hits = HitDetection.HitInstance;
+            var health = HealthManager.HealthInstance;
+            var laser = Get<List<LaserSprites>>(Current, "_lasers")[2].Position;
+            var cases = new (Vector2 spot, Action<Rectangle> hit)[]
+            {
+                (player.Position, box => BossMechanics.Instance.CheckHit(box)),
+                (player.Position, box => hits.Lightning = box),
+                (laser + new Vector2(400, -20), box => hits.IsLaserActive = true),
+                (player.Position, box => hits.Boss = box)
+            };
+            foreach (var (spot, hit) in cases)
+            {
+                hits.Hand = hits.Lightning = hits.Boss = Rectangle.Empty;
+                hits.IsLaserActive = false;
+                player.Position = spot;
+                for (var i = 0; i < 3; i++)
+                    player.Update(Time(0.5), null); // an earlier recoil ends
+                var before = health.PlayerHealth;
+
+                var box = hits.Player;
+                hit(box);
+                player.Update(Time(0.016), null);
+                Assert.Equal(before - 1, health.PlayerHealth);
+                hit(box);
+                player.Update(Time(0.5), null);
+                Assert.Equal(before - 1, health.PlayerHealth);
+            }
+            hits.IsLaserActive = false;
+        }
+
+        [Fact]
+        public void HitRules_AnInactiveLaserIsHarmless_AndOverlapsCostOneHealthPerCheck()
+        {
+            Fight();
+            var hits = HitDetection.HitInstance;
+            var health = HealthManager.HealthInstance;
+            var box = new Rectangle(100, 100, 40, 40);
+            hits.Player = box;
+            hits.Hand = hits.Lightning = hits.Boss = Rectangle.Empty;
+            hits.Laser = box;
+            hits.IsLaserActive = false;
+            var before = health.PlayerHealth;
+
+            Assert.False(hits.IsHit());
+            hits.Hand = hits.Lightning = hits.Boss = box;
+            Assert.True(hits.IsHit());
+            Assert.Equal(before - 1, health.PlayerHealth);
+            hits.Hand = hits.Lightning = hits.Boss = Rectangle.Empty;
+        }
+
+        [Fact]
+        public void BossHealthFalling_ChangesPhaseAndSpot_AtThreeQuartersHalfAndAQuarter()
+        {
+            Fight();
+            var game = Current;
+            var health = HealthManager.HealthInstance;
+            int width = game.MapWidth, height = game.MapHeight;
+            var cases = new (float bossHealth, HealthManager.Phase phase, Vector2 spot)[]
+            {
+                (1501, HealthManager.Phase.First, new Vector2(width - 50, height - 400)),
+                (1500, HealthManager.Phase.Second, new Vector2(width - 50, height)),
+                (1000, HealthManager.Phase.Third, new Vector2(width - 300, height - 200)),
+                (500, HealthManager.Phase.Final, new Vector2(width + 200, height - 200))
+            };
+            foreach (var (bossHealth, phase, spot) in cases)
+            {
+                health.BossHealth = bossHealth;
+                Step(0.016);
+                Assert.Equal(phase, health.CurrentPhase);
+                Assert.Equal(spot, BossSprites.BossInstance.Position);
+            }
+        }
+
+        [Fact]
+        public void BossAttacks_LightningInSecondAndFinal_LaserFromThirdOn()
+        {
+            Fight();
+            var boss = BossMechanics.Instance;
+            var health = HealthManager.HealthInstance;
+            (bool lightning, bool laser) Watch(float bossHealth, double seconds)
+            {
+                health.BossHealth = bossHealth;
+                health.Update();
+                bool lightning = false, laser = false;
+                for (double t = 0; t < seconds; t += 0.25)
+                {
+                    boss.Update(Time(0.25));
+                    lightning |= boss.LightningPosition != Vector2.Zero;
+                    laser |= boss.IsLaserActive;
+                }
+                return (lightning, laser);
+            }
+
+            Watch(2000, 15); // strikes queued earlier run out
+            boss.IsLaserActive = false;
+            Assert.Equal((false, false), Watch(2000, 80));
+            Assert.Equal((true, false), Watch(1500, 80));
+            Watch(1000, 15);
+            Assert.Equal((false, true), Watch(1000, 80));
+            Assert.Equal((true, true), Watch(500, 200));
+
+            Watch(2000, 15);
+            boss.IsLaserActive = false;
+        }
+
+        [Fact]
+        public void ActiveLaser_DamagesOnlyAfterThreeSeconds_AndTurnsOffAfterFive()
+        {
+            Fight(); // in the first phase the boss starts no laser itself
+            var boss = BossMechanics.Instance;
+            var hits = HitDetection.HitInstance;
+            var laser = Get<List<LaserSprites>>(Current, "_lasers")[0];
+            boss.IsLaserActive = true;
+            while (boss.IsLaserActive)
+                boss.Update(Time(0.25)); // a running laser ends and its timer starts again from 0
+            laser.Update(Time(0.25), null);
+
+            boss.IsLaserActive = true;
+            // The damage flag reaches the hit check one frame after the timer passes 3 s.
+            for (var i = 0; i < 13; i++)
+            {
+                laser.Update(Time(0.25), null);
+                Assert.False(hits.IsLaserActive);
+            }
+            laser.Update(Time(0.25), null);
+            Assert.True(hits.IsLaserActive);
+
+            for (var i = 0; i < 20; i++)
+                boss.Update(Time(0.25));
+            Assert.True(boss.IsLaserActive);
+            boss.Update(Time(0.25));
+            Assert.False(boss.IsLaserActive);
+            laser.Update(Time(0.25), null);
+            laser.Update(Time(0.25), null);
+            Assert.False(hits.IsLaserActive);
+        }
+
+        [Fact]
+        public void LightningAttack_QueuesFiveToTenStrikesAroundThePlayer_ReleasedOneASecond()
+        {
+            Fight();
+            var boss = BossMechanics.Instance;
+            var health = HealthManager.HealthInstance;
+            var queue = Get<List<Vector2>>(boss, "_lightningCoordinates");
+            for (var i = 0; i < 60; i++)
+                boss.Update(Time(0.25)); // strikes queued earlier run out
+            health.BossHealth = 1500;
+            health.Update();
+            boss.Update(Time(0.016));
+            while (queue.Count == 0)
+                boss.HandBehavior(3.2f, Time(0)); // one of the boss's attack turns
+            health.BossHealth = 2000;
+            health.Update();
+
+            var player = Sprite.Instance.Position;
+            var offsets = new float[] { -128, -64, 0, 64, 128 };
+            Assert.InRange(queue.Count, 5, 10);
+            foreach (var strike in queue)
+            {
+                Assert.Contains(strike.X - player.X, offsets);
+                Assert.Contains(strike.Y - (player.Y - 128), offsets);
+            }
+
+            var expected = new List<Vector2>(queue);
+            expected.Reverse();
+            var released = new List<Vector2>();
+            var framesSinceRelease = 0;
+            while (queue.Count > 0)
+            {
+                var count = queue.Count;
+                boss.Update(Time(0.25));
+                framesSinceRelease++;
+                if (queue.Count == count)
+                    continue;
+                if (released.Count > 0)
+                    Assert.Equal(5, framesSinceRelease); // 1.25 s: the first frame past a second
+                released.Add(boss.LightningPosition);
+                framesSinceRelease = 0;
+            }
+            Assert.Equal(expected, released);
+        }
+
+        [Fact]
+        public void LightningStrike_IsHarmfulOnlyOnItsLastFrame()
+        {
+            Fight();
+            var hits = HitDetection.HitInstance;
+            var strike = Get<List<LightningSprites>>(Current, "_lightning")[0];
+            BossMechanics.Instance.LightningPosition = new Vector2(1500, 1500);
+            strike.Update(Time(0.11), null); // the strike moves to its spot
+
+            var harmful = false;
+            for (var frame = 0; frame < 8; frame++)
+            {
+                strike.Update(Time(0.11), null);
+                harmful |= strike.IsLastFrame;
+                Assert.Equal(strike.IsLastFrame ? new Rectangle(1510, 1669, 44, 14) : Rectangle.Empty, hits.Lightning);
+            }
+            Assert.True(harmful);
+        }
+
+        [Fact]
+        public void Animation_AdvancesAtFrameSpeed_WrapsAndKeepsRunningWhenPlayedAgain()
+        {
+            var texture = Current.Content.Load<Texture2D>("Player/shroomboy_walk_right");
+            var walk = new Animation(texture, 4);
+            var idle = new Animation(texture, 4) { CurrentFrame = 2 };
+            var animation = new AnimationManager(walk);
+
+            animation.Update(Time(0.05));
+            Assert.Equal(0, walk.CurrentFrame);
+            animation.Update(Time(0.06));
+            Assert.Equal(1, walk.CurrentFrame);
+            animation.Update(Time(0.11));
+            animation.Update(Time(0.11));
+            Assert.Equal(3, walk.CurrentFrame);
+            Assert.True(animation.IsLastFrame);
+
+            animation.Play(walk);
+            Assert.Equal(3, walk.CurrentFrame);
+            animation.Update(Time(0.11));
+            Assert.Equal(0, walk.CurrentFrame);
+            Assert.False(animation.IsLastFrame);
+
+            animation.Play(idle);
+            Assert.Equal(0, idle.CurrentFrame);
+        }
+
+        [Fact]
+        public void Button_FiresOnceOnThePressInsideIt_WithTheCameraOffsetOutsideTheMenus()
+        {
+            Fight();
+            var game = Current;
+            Step(0.016);
+            var offset = game.CamOffset;
+            Assert.NotEqual(Vector2.Zero, offset);
+            var texture = game.Content.Load<Texture2D>("Assets/button");
+            var font = game.Content.Load<SpriteFont>("Assets/commonFont_24px");
+            // The first two lie under the mouse, in the world and on the screen; the third does not.
+            var buttons = new[]
+            {
+                (button: new ButtonManager(texture, font) { Position = offset + new Vector2(100, 100) }, mainMenu: false),
+                (button: new ButtonManager(texture, font) { Position = new Vector2(100, 100) }, mainMenu: true),
+                (button: new ButtonManager(texture, font) { Position = offset + new Vector2(100, 100) }, mainMenu: true)
+            };
+            var clicks = new int[3];
+            for (var i = 0; i < 3; i++)
+            {
+                var index = i;
+                buttons[i].button.Click += (sender, args) => clicks[index]++;
+            }
+            void Update()
+            {
+                foreach (var (button, mainMenu) in buttons)
+                    button.Update(Time(0.016), mainMenu);
+            }
+
+            Xdotool("mousemove 120 120");
+            try
+            {
+                Update();
+                Xdotool("mousedown 1");
+                Update();
+                Update(); // held down
+                Assert.Equal(new[] { 1, 1, 0 }, clicks);
+                Xdotool("mouseup 1");
+                Update();
+                Xdotool("mousedown 1");
+                Update();
+                Assert.Equal(new[] { 2, 2, 0 }, clicks);
+            }
+            finally
+            {
+                Xdotool("mouseup 1");
+            }
+        }
+    }
+}
