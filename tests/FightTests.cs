@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
+using Microsoft.Xna.Framework.Input;
 using Steampunk.Behaviour;
 using Steampunk.Managers;
 using Steampunk.Models;
@@ -75,6 +76,183 @@ namespace Steampunk.Tests
                 Assert.Equal(before - 1, health.PlayerHealth);
             }
             hits.IsLaserActive = false;
+        }
+
+        // The player alone, as Game1 updates it, with nothing of the boss's on it and an earlier
+        // recoil or dash over.
+        private static Sprite QuietPlayer()
+        {
+            Fight();
+            Step(0.016); // the camera offset that the player reads settles
+            var hits = HitDetection.HitInstance;
+            hits.Hand = hits.Lightning = hits.Boss = Rectangle.Empty;
+            hits.IsLaserActive = false;
+            var player = Sprite.Instance;
+            for (var i = 0; i < 12; i++)
+                player.Update(Time(0.25), null);
+            return player;
+        }
+
+        private static Vector2 Move(Sprite player, params Keys[] keys)
+        {
+            Press(keys);
+            var before = player.Position;
+            player.Update(Time(0.016), null);
+            return player.Position - before;
+        }
+
+        [Fact]
+        public void Keys_MoveThePlayerTwoPixels_NotPastTheArenaBounds_AndItFacesTheCursor()
+        {
+            var game = Current;
+            var player = QuietPlayer();
+            var start = player.Position;
+            var topLeft = new Vector2(game.MapWidth - 395, game.MapHeight - 400);
+            var bottomRight = new Vector2(game.MapWidth + 343, game.MapHeight + 275);
+            var cases = new (Keys key, Vector2 step, Vector2 pastBound)[]
+            {
+                (Keys.W, new Vector2(0, -2), new Vector2(start.X, topLeft.Y - 1)),
+                (Keys.A, new Vector2(-2, 0), new Vector2(topLeft.X - 1, start.Y)),
+                (Keys.S, new Vector2(0, 2), new Vector2(start.X, bottomRight.Y + 1)),
+                (Keys.D, new Vector2(2, 0), new Vector2(bottomRight.X + 1, start.Y))
+            };
+            try
+            {
+                foreach (var (key, step, pastBound) in cases)
+                {
+                    player.Position = start;
+                    Assert.Equal(step, Move(player, key));
+                    player.Position = pastBound;
+                    Assert.Equal(Vector2.Zero, Move(player, key));
+                }
+
+                var animations = Get<Dictionary<string, Animation>>(player, "_animations");
+                Animation Playing() => Get<Animation>(Get<AnimationManager>(player, "_animationManager"), "_animation");
+                void Aim(int x)
+                {
+                    Xdotool($"mousemove {x} 500");
+                    Xdotool("mousedown 1"); // the pointer's position reaches the game with a press
+                    Xdotool("mouseup 1");
+                }
+                player.Position = start;
+                Aim(0);
+                Move(player, Keys.A);
+                Assert.Same(animations["WalkLeft"], Playing());
+                Aim(1979);
+                Move(player);
+                Assert.Same(animations["IdleRight"], Playing());
+            }
+            finally
+            {
+                Press();
+            }
+        }
+
+        [Fact]
+        public void Dash_LengthensTheNextSteps_AndComesBackOnlyAfterAClickLandsOnTheBoss()
+        {
+            var player = QuietPlayer();
+            var hits = HitDetection.HitInstance;
+            bool Dashes()
+            {
+                Move(player, Keys.D);
+                Move(player, Keys.D, Keys.LeftShift);
+                var longer = 0;
+                while (Move(player, Keys.D).X > 2)
+                    longer++;
+                Assert.Equal(2, Move(player, Keys.D).X);
+                return longer > 0;
+            }
+            void Click()
+            {
+                Xdotool("mousedown 1");
+                Move(player);
+                Xdotool("mouseup 1");
+                Move(player);
+            }
+            try
+            {
+                Dashes(); // a dash left from earlier is used up
+                hits.HasDash = false;
+                Click();
+                Assert.False(Dashes()); // no click has landed on the boss
+
+                hits.HasDash = true; // a click landed on the boss
+                Click();
+                Assert.True(Dashes());
+                Assert.False(Dashes());
+            }
+            finally
+            {
+                Xdotool("mouseup 1");
+                Press();
+            }
+        }
+
+        [Fact]
+        public void HandLunge_AfterThreeSeconds_AimsPastThePlayerAndMovesTowardIt()
+        {
+            Fight();
+            var boss = BossMechanics.Instance;
+            var hand = HandSprites.HandInstance;
+            var from = new Vector2(Current.MapWidth - 100, Current.MapHeight - 270);
+            var player = Sprite.Instance.Position;
+            int NextTurn()
+            {
+                var frames = 0;
+                do
+                {
+                    Assert.True(frames++ < 40);
+                    hand.Position = from; // held at its start until the boss's next turn
+                    hand.Update(Time(0.1), null);
+                } while (Get<float>(boss, "_timer") != 0f);
+                return frames;
+            }
+            NextTurn();
+            Assert.InRange(NextTurn(), 30, 31); // the first frame past 3 s
+
+            // The target lies on the line from the hand through the player, beyond the player.
+            var target = Get<Vector2>(boss, "targetHandPos");
+            var reach = Vector2.Distance(from, target) / Vector2.Distance(from, player);
+            Assert.True(reach > 1);
+            Assert.InRange(Vector2.Distance(from + (player - from) * reach, target), 0, 1);
+
+            var distance = Vector2.Distance(hand.Position, player);
+            for (var i = 0; i < 10; i++)
+                hand.Update(Time(0.016), null);
+            Assert.True(Vector2.Distance(hand.Position, player) < distance);
+        }
+
+        [Fact]
+        public void Click_PutsTheAttackBox30PxFromThePlayerTowardTheCursor()
+        {
+            var game = Current;
+            var player = QuietPlayer();
+            var hits = HitDetection.HitInstance;
+            var window = game.Window.ClientBounds.Location.ToVector2();
+            var directions = new[] { new Vector2(1, 0), new Vector2(-1, 0), new Vector2(0, -1), new Vector2(0, 1) };
+            try
+            {
+                foreach (var direction in directions)
+                {
+                    var centre = player.Position + new Vector2(player.FrameWidthCenter);
+                    var cursor = centre + direction * 400 - game.CamOffset + window;
+                    Xdotool($"mousemove {(int)cursor.X} {(int)cursor.Y}");
+                    Xdotool("mousedown 1");
+                    hits.IsBossHit = false;
+                    Step(0.016);
+                    Xdotool("mouseup 1");
+
+                    // The cursor's angle is taken from a point a few pixels off the player's centre.
+                    centre = player.Position + new Vector2(player.FrameWidthCenter);
+                    Assert.InRange(Vector2.Distance(centre + direction * 30, hits.Attack.Center.ToVector2()), 0, 6);
+                    Step(0.016);
+                }
+            }
+            finally
+            {
+                Xdotool("mouseup 1");
+            }
         }
 
         [Fact]

@@ -54,8 +54,8 @@ namespace Steampunk.Tests
             var pixels = new Color[game.ScreenWidth * game.ScreenHeight];
             screen.GetData(pixels);
             Color At(int x, int y) => pixels[y * game.ScreenWidth + x];
-            Assert.NotEqual(Color.Black, At(1000, 300)); // boss
-            Assert.NotEqual(Color.Black, At(1030, 580)); // player
+            Assert.NotEqual(Color.Gray, At(1000, 300)); // boss, on the map
+            Assert.NotEqual(Color.Gray, At(1030, 580)); // player
             Assert.Equal(new Color(200, 30, 30), At(800, 50)); // boss health
             Assert.Equal(new Color(40, 160, 230), At(400, 50)); // player health
         }

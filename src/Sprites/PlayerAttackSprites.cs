@@ -135,9 +135,10 @@ namespace Steampunk.Sprites
             if (degree > 360)
                 degree -= 360;
 
-            // Y is subtracted because screen Y grows downward.
-            float x = playerPosition.X + radius * (float)Math.Cos(degree);
-            float y = playerPosition.Y - radius * (float)Math.Sin(degree);
+            // Cos and Sin take radians. The angle was measured with screen Y growing downward, so
+            // the sine is added to Y.
+            float x = playerPosition.X + radius * (float)Math.Cos(MathHelper.ToRadians(degree));
+            float y = playerPosition.Y + radius * (float)Math.Sin(MathHelper.ToRadians(degree));
 
             if (didAttack)
             {
