@@ -243,7 +243,8 @@ namespace Steampunk.Tests
                     Step(0.016);
                     Xdotool("mouseup 1");
 
-                    // The cursor's angle is taken from a point a few pixels off the player's centre.
+                    // CursorManager measures the angle from a point 56 px off the player's centre,
+                    // so the box lands a few pixels off the exact line to the cursor.
                     centre = player.Position + new Vector2(player.FrameWidthCenter);
                     Assert.InRange(Vector2.Distance(centre + direction * 30, hits.Attack.Center.ToVector2()), 0, 6);
                     Step(0.016);
