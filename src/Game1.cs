@@ -160,6 +160,7 @@ namespace Steampunk
         private int frameCenter;
 
         private KeyboardState oldKeyState;
+        private GamePadState oldGamePadState;
 
         private Vector2 _camOffset;
 
@@ -929,7 +930,7 @@ namespace Steampunk
 
                 CurrentGameTime = gameTime;
                 //Reaction of BackButton(Controller)/ESC-Key(Keyboard)
-                if (GamePad.GetState(PlayerIndex.One).Buttons.Back == ButtonState.Pressed || Keyboard.GetState().IsKeyDown(Keys.Escape) && !oldKeyState.IsKeyDown(Keys.Escape))
+                if (GamePad.GetState(PlayerIndex.One).Buttons.Back == ButtonState.Pressed && oldGamePadState.Buttons.Back != ButtonState.Pressed || Keyboard.GetState().IsKeyDown(Keys.Escape) && !oldKeyState.IsKeyDown(Keys.Escape))
                 {
                     switch (CurrentState)
                     {
@@ -947,9 +948,10 @@ namespace Steampunk
                     }
                 }
 
-                // Stored after the check so the next frame can find the moment Escape is first
-                // pressed.
+                // Stored after the check so the next frame can find the moment Escape or Back is
+                // first pressed.
                 oldKeyState = Keyboard.GetState();
+                oldGamePadState = GamePad.GetState(PlayerIndex.One);
 
                 //What should be updated for the corresponding gamestate
                 switch (CurrentState)

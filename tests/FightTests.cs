@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Threading.Tasks;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
@@ -50,12 +51,13 @@ namespace Steampunk.Tests
             var player = Sprite.Instance;
             var hits = HitDetection.HitInstance;
             var health = HealthManager.HealthInstance;
-            var laser = Get<List<LaserSprites>>(Current, "_lasers")[2].Position;
+            var laser = Get<List<LaserSprites>>(Current, "_lasers")[2];
+            var laserBox = Get<Rectangle>(laser, "laserHitbox");
             var cases = new (Vector2 spot, Action<Rectangle> hit)[]
             {
                 (player.Position, box => BossMechanics.Instance.CheckHit(box)),
                 (player.Position, box => hits.Lightning = box),
-                (laser + new Vector2(400, -20), box => hits.IsLaserActive = true),
+                (laser.Position + new Vector2(400, -20), box => { hits.Laser = laserBox; hits.IsLaserActive = true; }),
                 (player.Position, box => hits.Boss = box)
             };
             foreach (var (spot, hit) in cases)
@@ -217,10 +219,33 @@ namespace Steampunk.Tests
             Assert.True(reach > 1);
             Assert.InRange(Vector2.Distance(from + (player - from) * reach, target), 0, 1);
 
+            Assert.InRange(Vector2.Distance(from, target), 1200, 3600); // pushed out to at least 1200
+
             var distance = Vector2.Distance(hand.Position, player);
             for (var i = 0; i < 10; i++)
                 hand.Update(Time(0.016), null);
             Assert.True(Vector2.Distance(hand.Position, player) < distance);
+
+            // A player on the hand's row: the hand lunges straight along it.
+            Sprite.Instance.Position = from - new Vector2(300, 0);
+            NextTurn();
+            for (var i = 0; i < 10; i++)
+                hand.Update(Time(0.016), null);
+            Assert.Equal(from.Y, hand.Position.Y);
+            Assert.True(hand.Position.X < from.X - 100);
+
+            // A player a few pixels off: the pushed target overshoots 3600, so the hand goes to
+            // the player instead and stops there.
+            Sprite.Instance.Position = from + new Vector2(3, 1.5f);
+            NextTurn();
+            for (var i = 0; i < 70; i++)
+                hand.Update(Time(0.016), null);
+            Assert.InRange(Vector2.Distance(hand.Position, Sprite.Instance.Position), 0, 1);
+
+            // A player right on the hand: nothing to lunge at, and the turn still ends.
+            Sprite.Instance.Position = from;
+            Assert.True(Task.Run(NextTurn).Wait(TimeSpan.FromSeconds(10)));
+            Assert.Equal(from, Get<Vector2>(boss, "targetHandPos"));
         }
 
         [Fact]
@@ -274,6 +299,18 @@ namespace Steampunk.Tests
             Assert.True(hits.IsHit());
             Assert.Equal(before - 1, health.PlayerHealth);
             hits.Hand = hits.Lightning = hits.Boss = Rectangle.Empty;
+
+            // Only the boxes the lasers set since the last check count.
+            hits.IsLaserActive = true;
+            hits.Laser = box;
+            Assert.True(hits.IsHit());
+            hits.Laser = new Rectangle(300, 100, 40, 40);
+            Assert.False(hits.IsHit());
+            hits.IsLaserActive = false;
+
+            // A hand on the player hits before any laser box was ever set.
+            var fresh = new HitDetection { Player = box, Hand = box };
+            Assert.True(fresh.IsHit());
         }
 
         [Fact]

@@ -144,7 +144,8 @@ namespace Steampunk.Behaviour
             int distance = CalculateDistanceBetweenStartAndEndCoordinates(targetHandPos, handPosition);
             float multiplier = 2f;
             // while the target is too close to the hand, push it further out so the hand doesn't stop short of the player
-            while (distance < 1200)
+            // (a player right on the hand gives nothing to push)
+            while (distance < 1200 && _target != Vector2.Zero)
             {
                 _target *= multiplier;
 
@@ -156,22 +157,23 @@ namespace Steampunk.Behaviour
             // if the distance is far, set the target to be the player position instead of the spot ahead
             if (distance > 3600)
             {
-                _target = playerPosition;
+                _target = playerPosition - handPosition;
+                targetHandPos = playerPosition;
             }
         }
         private int CalculateDistanceBetweenStartAndEndCoordinates(Vector2 target, Vector2 current)
         {
             if (target.X > current.X && target.Y > current.Y)
-                return (int)Math.Sqrt(Math.Pow((double)target.X, 2) - Math.Pow((double)current.X, 2) + (Math.Pow((double)target.Y, 2) - Math.Pow((double)current.Y, 2)));
+                return (int)Math.Sqrt(Math.Pow((double)target.X - current.X, 2) + Math.Pow((double)target.Y - current.Y, 2));
 
             else if (target.X > current.X && target.Y < current.Y)
-                return (int)Math.Sqrt(Math.Pow((double)target.X, 2) - Math.Pow((double)current.X, 2) + (Math.Pow((double)current.Y, 2) - Math.Pow((double)target.Y, 2)));
+                return (int)Math.Sqrt(Math.Pow((double)target.X - current.X, 2) + Math.Pow((double)current.Y - target.Y, 2));
 
             else if (target.X < current.X && target.Y < current.Y)
-                return (int)Math.Sqrt(Math.Pow((double)current.X, 2) - Math.Pow((double)target.X, 2) + (Math.Pow((double)current.Y, 2) - Math.Pow((double)target.Y, 2)));
+                return (int)Math.Sqrt(Math.Pow((double)current.X - target.X, 2) + Math.Pow((double)current.Y - target.Y, 2));
 
             else 
-                return (int)Math.Sqrt(Math.Pow((double)current.X, 2) - Math.Pow((double)target.X, 2) + (Math.Pow((double)target.Y, 2) - Math.Pow((double)current.Y, 2)));
+                return (int)Math.Sqrt(Math.Pow((double)current.X - target.X, 2) + Math.Pow((double)target.Y - current.Y, 2));
         }
         private void LightningAttack(Random random, GameTime gameTime)
         {
@@ -235,7 +237,10 @@ namespace Steampunk.Behaviour
             // Simple fail safe check to make sure movement happens
             int distance = CalculateDistanceBetweenStartAndEndCoordinates(_playerPosition, _handPosition);
             if (distance > 9600)
-                _target = _playerPosition;
+            {
+                _target = _playerPosition - _handPosition;
+                targetHandPos = _playerPosition;
+            }
 
 
 
@@ -250,7 +255,7 @@ namespace Steampunk.Behaviour
             HandBehavior(_timer, gameTime);
 
             // only move the hand while a melee attack target is set
-            if (_target.X != 0 && _target.Y != 0)
+            if (_target.X != 0 || _target.Y != 0)
                 CalculateHandPositionForMeleeAttack(_handPosition, _target);
 
             handInstance = HandSprites.HandInstance;

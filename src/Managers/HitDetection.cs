@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using Microsoft.Xna.Framework;
 using Steampunk.Behaviour;
 using Steampunk.Sprites;
@@ -69,8 +70,8 @@ namespace Steampunk.Managers
             get { return laser; }
             set
             {
-                // Every assignment appends, including repeats of the same box. The list only
-                // grows, and IsHit tests every entry.
+                // Every assignment appends, including repeats of the same box. IsHit tests every
+                // entry, then empties the list, which the lasers fill again each frame.
                 laser = value;
                 laserList.Add(laser);
             }
@@ -84,9 +85,9 @@ namespace Steampunk.Managers
 
         public  virtual bool IsHit()
         {
-            // The checks run once per stored laser box. While no laser has ever been set, nothing
-            // is tested, not even hand, lightning or body, and isHit keeps its previous value.
-            foreach (Rectangle l in laserList)
+            // The checks run once per stored laser box. With no box stored, one empty box stands
+            // in, so hand, lightning and body are still tested.
+            foreach (Rectangle l in laserList.DefaultIfEmpty())
             {
                 if (Player.Intersects(Hand) || Player.Intersects(Lightning) || (IsLaserActive && Player.Intersects(l)) || Player.Intersects(Boss))
                 {
@@ -104,6 +105,7 @@ namespace Steampunk.Managers
                 else
                     isHit = false;
             }
+            laserList.Clear();
 
             if (isHit)
                 return true;

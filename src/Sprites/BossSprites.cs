@@ -207,8 +207,9 @@ namespace Steampunk.Sprites
 
             // The facing is chosen after the frame advances, so a change of side shows from the
             // next frame.
-            _animationManager.Update(gameTime);
-            UseAnimation(_bossPosition, _playerPos);
+            _animationManager?.Update(gameTime);
+            if (_animations != null)
+                UseAnimation(_bossPosition, _playerPos);
             // These copies are stored only after the position switch has already used the live map
             // size.
             mapWidth = gameInstance.MapWidth;

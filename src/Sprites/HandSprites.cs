@@ -91,6 +91,7 @@ namespace Steampunk.Sprites
         public HandSprites(Texture2D texture)
         {
             _texture = texture;
+            _bossHands = new BossMechanics(_handPosition);
             HandInstance = this;
         }
 
@@ -103,7 +104,7 @@ namespace Steampunk.Sprites
 
         public virtual void Update(GameTime gameTime, List<HandSprites> sprites)       //where boss movement behaviours are being called
         {
-            _animationManager.Update(gameTime);
+            _animationManager?.Update(gameTime);
             // This update must run before the velocity is read so the hand uses this frame's
             // value.
             _bossHands.Update(gameTime);

@@ -44,13 +44,13 @@ namespace Steampunk.Sprites
         public virtual void Draw(SpriteBatch spriteBatch, GameTime gameTime)
         {
             playerSprite = Sprite.Instance;
-            didAttack = playerSprite.DidAttack;
+            didAttack |= playerSprite.DidAttack;
 
             cursorManager = CursorManager.CursorInstance;
             float indicatorAngle = cursorManager.CalculatePositionAndAngleForDirectionCursor();
 
-            // The flag is re-read from the player above, so the timer only advances on frames
-            // where DidAttack is true. It resets once it passes 0.1 s.
+            // The flag stays set from the player's attack until the timer passes 0.1 s, so the swing
+            // shows for that long.
             if (didAttack)
             {
                 attackTimer += (float)gameTime.ElapsedGameTime.TotalSeconds;
