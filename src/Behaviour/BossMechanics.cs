@@ -115,8 +115,7 @@ namespace Steampunk.Behaviour
                 case 0:
                     if (_lastAttack != 0 && !lightningCooldown)
                     {
-                        Random rndNum = new Random();
-                        LightningAttack(rndNum, gameTime);
+                        LightningAttack(new Random(), gameTime);
                         _lastAttack = methodNumber;
 
                     }
@@ -183,9 +182,9 @@ namespace Steampunk.Behaviour
             lightningCooldown = true;
 
             // The upper bound is excluded, so each attack queues 5 to 10 strikes.
-            int value = random.Next(5, 11); // Random number for the number of attacks per lightning attack
+            int strikeCount = random.Next(5, 11); // Random number for the number of attacks per lightning attack
 
-            for (int i = 0; i < value; i++)
+            for (int i = 0; i < strikeCount; i++)
             {
 
                 // The offset from the player is 0, 64 or 128 on each axis.
@@ -193,18 +192,18 @@ namespace Steampunk.Behaviour
                 int y = random.Next(0, 3) * 64;
 
                 // So that the x or y value can become negative
-                int xnot = random.Next(0, 2);
-                int ynot = random.Next(0, 2);
+                int flipX = random.Next(0, 2);
+                int flipY = random.Next(0, 2);
 
                 // Math.Pow(-1, 0 or 1) gives +1 or -1, flipping the offset's sign. Each strike is
                 // also raised 128 units above the player.
-                Vector2 temp = new Vector2((int)Math.Pow(-1, xnot) * x + (int)_playerPosition.X, (int)Math.Pow(-1, ynot) * y + (int)_playerPosition.Y - 128);
+                Vector2 strikePosition = new Vector2((int)Math.Pow(-1, flipX) * x + (int)_playerPosition.X, (int)Math.Pow(-1, flipY) * y + (int)_playerPosition.Y - 128);
 
-                _lightningCoordinates.Add(temp);
+                _lightningCoordinates.Add(strikePosition);
             }
 
             // Points at the last entry, because Update consumes the list from the end.
-            listIdx = value - 1;
+            listIdx = strikeCount - 1;
         }
         private void CalculateHandPositionForMeleeAttack(Vector2 handPosition, Vector2 target)
         {
