@@ -56,7 +56,7 @@ namespace Steampunk.Sprites
         private Vector2 _bossPosition;
         protected Texture2D _texture;
         private Vector2 _playerPos;
-        private float frameWidthCenter;      
+        private float frameWidth;
         private int mapWidth;
         private int mapHeight;
 
@@ -105,20 +105,19 @@ namespace Steampunk.Sprites
         }
 
         /// <summary>
-        /// Despite the name, this stores the whole frame width, not half of it, and the facing test
-        /// uses that full width.
+        /// Stores the whole frame width, which the facing test uses.
         /// </summary>
-        public virtual void CalculateSpriteFrameWidth(Animation _animation)   //this is specifically to adjust for the hitbox of the boss so the player can move in between hands to get attacks
+        public virtual void CalculateSpriteFrameWidth(Animation animation)   //this is specifically to adjust for the hitbox of the boss so the player can move in between hands to get attacks
         {
-            frameWidthCenter = _animation.FrameWidth;                 
+            frameWidth = animation.FrameWidth;
         }
 
-        public virtual void UseAnimation(Vector2 _position, Vector2 _playerPos)  //small mechanic making the boss always face towards the player
+        public virtual void UseAnimation(Vector2 position, Vector2 playerPosition)  //small mechanic making the boss always face towards the player
         {
             CalculateSpriteFrameWidth(_animations.First().Value);
             // The player counts as left until it passes the boss's right edge, so at X 100 with a
             // 141 wide frame the boss turns right only past 241.
-            if(_playerPos.X <= _position.X + frameWidthCenter)
+            if(playerPosition.X <= position.X + frameWidth)
             {
                 _animationManager.Play(_animations["BossLeft"]);   
             }
