@@ -34,10 +34,10 @@ namespace Steampunk.Managers
         }
 
         //special draw for player. In case of hit, this method gets called with a true bool. Then the animation will get drawn in red and client will be notified that they got hit, due to flash of color.
-        public void DrawPlayer(SpriteBatch spriteBatch, bool hitTimer)
+        public void DrawPlayer(SpriteBatch spriteBatch, bool hitFlash)
         {
             Color color = Color.White;
-            if (hitTimer)
+            if (hitFlash)
                 color = Color.Red;
 
             spriteBatch.Draw(_animation.Texture, Position, new Rectangle(_animation.CurrentFrame * _animation.FrameWidth, 0, _animation.FrameWidth, _animation.FrameHeight), color);
@@ -101,10 +101,10 @@ namespace Steampunk.Managers
             CenterPointOfAttackRectangle = PositionForRectangle + new Vector2((_animation.FrameWidthForAttack / 2 + center), 0);
             // Attack frames are stacked vertically, unlike the other animations, so y =
             // CurrentFrame * FrameHeightForAttack.
-            Rectangle rect1 = new Rectangle(0, _animation.CurrentFrame * _animation.FrameHeightForAttack, _animation.FrameWidthForAttack, _animation.FrameHeightForAttack);
+            Rectangle frameRectangle = new Rectangle(0, _animation.CurrentFrame * _animation.FrameHeightForAttack, _animation.FrameWidthForAttack, _animation.FrameHeightForAttack);
             // A negative origin X places the sprite center + 25 pixels beyond the pivot along the
             // rotated direction, which puts the blade ahead of the player toward the cursor.
-            spriteBatch.Draw(_animation.Texture, PositionForRectangle, rect1, Color.White, angle, new Vector2(-center - 25, _animation.FrameHeightForAttack / 2), 1, SpriteEffects.None, 0.5f);
+            spriteBatch.Draw(_animation.Texture, PositionForRectangle, frameRectangle, Color.White, angle, new Vector2(-center - 25, _animation.FrameHeightForAttack / 2), 1, SpriteEffects.None, 0.5f);
         }
 
         //Plays new animation

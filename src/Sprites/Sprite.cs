@@ -28,7 +28,7 @@ namespace Steampunk.Sprites
         private Rectangle playerHitbox = new Rectangle(0, 0, 0, 0);
         private float recoil = 0f, iFrames = 1f, hitTimerForIFrames = 0f;
 
-        private bool hitTimer = false, gotHit = false, hitCooldown = false, successfullAttack = false;
+        private bool hitFlash = false, gotHit = false, hitCooldown = false, successfullAttack = false;
 
         public Input Input;
         public float Speed = 2f;
@@ -48,7 +48,7 @@ namespace Steampunk.Sprites
         public static Sprite Instance
         {
             // Returns null until a Sprite has been constructed.
-            get { if (instance != null) return instance; return null; }
+            get { return instance; }
             private set { instance = value; }
         }
 
@@ -72,7 +72,7 @@ namespace Steampunk.Sprites
             if (_texture != null)
                 spriteBatch.Draw(_texture, Position, Color.White);
             else if (_animationManager != null)
-                _animationManager.DrawPlayer(spriteBatch, hitTimer);
+                _animationManager.DrawPlayer(spriteBatch, hitFlash);
                 
 
             _cursorManager = CursorManager.CursorInstance;
@@ -83,10 +83,10 @@ namespace Steampunk.Sprites
             spriteBatch.Draw(_cursorManager.DirectionIndicator, playerPosition, null, Color.White, indicatorAngle, new Vector2(-FrameWidthCenter - _cursorManager.MiddleOfIndicatorSprite.X, _cursorManager.MiddleOfIndicatorSprite.Y), 1f, SpriteEffects.None, 0.5f);
         }
 
-        public virtual void CalculateSpriteFrameWidth(Animation _animation)
+        public virtual void CalculateSpriteFrameWidth(Animation animation)
         {
             // Integer division: frames 130 and 131 px wide both give 65.
-            FrameWidthCenter = _animation.FrameWidth / 2;
+            FrameWidthCenter = animation.FrameWidth / 2;
         }
 
 
@@ -272,17 +272,17 @@ namespace Steampunk.Sprites
                     recoil = 0f;
                     hitCooldown = false;
                 }
-                // hitTimer is true for a single frame every 0.1 s, which produces the blink.
+                // hitFlash is true for a single frame every 0.1 s, which produces the blink.
                 if (hitTimerForIFrames > 0.1f)
                 {
-                    hitTimer = true;
+                    hitFlash = true;
                     hitTimerForIFrames = 0f;
                 }
                 else
-                    hitTimer = false;
+                    hitFlash = false;
             }
             else
-                hitTimer = false;
+                hitFlash = false;
 
         }
 
