@@ -32,7 +32,7 @@ namespace Steampunk.Managers
         {
             get
             {
-                return new Rectangle((int)Position.X, (int)Position.Y, _texture.Width, _texture.Height); ;
+                return new Rectangle((int)Position.X, (int)Position.Y, _texture.Width, _texture.Height);
             }
         }
 
@@ -73,15 +73,15 @@ namespace Steampunk.Managers
 
             //Needs two if statements because the size of the mouse rectangle should not have to change, according to which screen we are on
             //If it is not main menu, the mouse locatin gets adjusted for the camera. When in main menu not adjustment necessary.
-            Rectangle myRectangle;
+            Rectangle mouseRectangle;
             // Outside the main menu, CamOffset shifts the screen mouse position into the world
             // coordinates the buttons are drawn in.
             if (mainMenu == false)
-                myRectangle = new Rectangle((_mouseState.X + (int)gameInstance.CamOffset.X), (_mouseState.Y + (int)gameInstance.CamOffset.Y), 1, 1);
+                mouseRectangle = new Rectangle((_mouseState.X + (int)gameInstance.CamOffset.X), (_mouseState.Y + (int)gameInstance.CamOffset.Y), 1, 1);
             else
-                myRectangle = new Rectangle(_mouseState.X, _mouseState.Y, 1, 1);
+                mouseRectangle = new Rectangle(_mouseState.X, _mouseState.Y, 1, 1);
 
-            if (myRectangle.Intersects(Rectangle))// If the mouse intersects the buttons rectangle
+            if (mouseRectangle.Intersects(Rectangle))// If the mouse intersects the buttons rectangle
             {
                 if (_mouseState.LeftButton == ButtonState.Pressed && _oldMouseState.LeftButton == ButtonState.Released)//If the mouse was released and then pressed
                 {

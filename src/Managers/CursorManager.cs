@@ -53,8 +53,7 @@ namespace Steampunk.Managers
             distance.Y = (MouseCoordinates.Y + playerFrameWidthCenter  - MiddleOfIndicatorSprite.Y) - PlayerCoordinates.Y;
             // Atan2 returns radians in (-π, π], with 0 pointing right. Since screen Y grows
             // downward, a cursor straight below gives π/2.
-            float angle = (float)Math.Atan2(distance.Y, distance.X);
-            return angle;
+            return (float)Math.Atan2(distance.Y, distance.X);
         }
     }
 }

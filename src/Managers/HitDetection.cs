@@ -107,11 +107,7 @@ namespace Steampunk.Managers
             }
             laserList.Clear();
 
-            if (isHit)
-                return true;
-            else
-                return false;
-
+            return isHit;
         }
 
         public virtual void Update(GameTime gameTime)

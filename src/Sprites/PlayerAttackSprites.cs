@@ -107,11 +107,7 @@ namespace Steampunk.Sprites
         /// </summary>
         private float CalculateRadius(Vector2 v1, Vector2 v2)
         {
-            var hyp = 0f;
-
-            hyp = (float)Math.Sqrt(Math.Pow(v1.X - v2.X, 2) + Math.Pow(v1.Y - v2.Y, 2));
-
-            return hyp;
+            return (float)Math.Sqrt(Math.Pow(v1.X - v2.X, 2) + Math.Pow(v1.Y - v2.Y, 2));
         }
 
         public virtual void Update(GameTime gameTime, List<PlayerAttackSprites> sprites, bool didAttack)
