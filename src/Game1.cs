@@ -155,7 +155,7 @@ namespace Steampunk
             }
         }
 
-        private MonoGame.Extended.Camera2D _camera;
+        private Camera2D _camera;
         
         private int frameCenter;
 
@@ -166,7 +166,7 @@ namespace Steampunk
 
         public GameTime CurrentGameTime { get; private set; }
 
-        private Vector2 PlayerPosition;
+        private Vector2 _playerPosition;
         private Vector2 _bossPosition;
 
         private Sprite playerSprite;
@@ -218,8 +218,8 @@ namespace Steampunk
 
             // The boxing adapter keeps the virtual ScreenWidth x ScreenHeight resolution and adds
             // bars when the window's aspect ratio differs.
-            var viewportadapter = new BoxingViewportAdapter(Window, GraphicsDevice, ScreenWidth, ScreenHeight);
-            _camera = new MonoGame.Extended.Camera2D(viewportadapter);
+            var viewportAdapter = new BoxingViewportAdapter(Window, GraphicsDevice, ScreenWidth, ScreenHeight);
+            _camera = new Camera2D(viewportAdapter);
             // Taken before any LookAt call, so until Play has run an update this holds the
             // camera's initial position.
             _camOffset = _camera.Position;
@@ -522,7 +522,7 @@ namespace Steampunk
 
             mapRenderer.Update(map, gameTime);
 
-            PlayerPosition = playerSprite.Position;
+            _playerPosition = playerSprite.Position;
             frameCenter = playerSprite.FrameWidthCenter;
             _camOffset = _camera.Position;
 
@@ -551,14 +551,14 @@ namespace Steampunk
             {
                 // frameCenter is added to both axes, so the camera centres on the frame only if
                 // the frame is square.
-                _camera.LookAt(new Vector2(PlayerPosition.X + frameCenter, PlayerPosition.Y + frameCenter));
-                buttonPositionForResumeButton = PlayerPosition + new Vector2(-buttonSprite.Width / 2, -50);
-                buttonPositionForMainMenuButton = PlayerPosition + new Vector2(-buttonSprite.Width / 2, 50);
+                _camera.LookAt(new Vector2(_playerPosition.X + frameCenter, _playerPosition.Y + frameCenter));
+                buttonPositionForResumeButton = _playerPosition + new Vector2(-buttonSprite.Width / 2, -50);
+                buttonPositionForMainMenuButton = _playerPosition + new Vector2(-buttonSprite.Width / 2, 50);
 
-                fontPositionForPaused = new Vector2(PlayerPosition.X - 164, PlayerPosition.Y - 200);
+                fontPositionForPaused = new Vector2(_playerPosition.X - 164, _playerPosition.Y - 200);
 
-                leftUpperForHealthBar = new Vector2(PlayerPosition.X + 200, PlayerPosition.Y - 300);
-                leftUpperForPlayerHealth = new Vector2(PlayerPosition.X - 200, PlayerPosition.Y - 300);
+                leftUpperForHealthBar = new Vector2(_playerPosition.X + 200, _playerPosition.Y - 300);
+                leftUpperForPlayerHealth = new Vector2(_playerPosition.X - 200, _playerPosition.Y - 300);
             }
 
             _cursorManager.CalculatePositionAndAngleForDirectionCursor();
@@ -583,7 +583,7 @@ namespace Steampunk
 
             // Depth sort: when the player's Y is at least 175 px below the boss's position, the
             // player is drawn after the boss so it appears in front.
-            if (PlayerPosition.Y >= _bossPosition.Y+175)
+            if (_playerPosition.Y >= _bossPosition.Y+175)
             {
                 DrawBossSprites();
                 DrawPlayerSprites();
@@ -693,10 +693,10 @@ namespace Steampunk
 
             // Centring the camera on half the screen size makes world coordinates match screen
             // coordinates, so the menu can place items and the cursor in raw screen pixels.
-            _camera.LookAt(new Vector2((ScreenWidth) / 2, (ScreenHeight) / 2));
+            _camera.LookAt(new Vector2(ScreenWidth / 2, ScreenHeight / 2));
             // Options also uses this position, so the Options title depends on the menu having run
             // at least once; the menu is the starting state.
-            fontPositionForMainMenu = new Vector2((ScreenWidth) / 2, (ScreenHeight) / 8);
+            fontPositionForMainMenu = new Vector2(ScreenWidth / 2, ScreenHeight / 8);
             var playButton = new ButtonManager(buttonSprite, smallCommonFont)
             {
                 Position = new Vector2(ScreenWidth / 5, ScreenHeight / 3 + 50),
@@ -751,8 +751,8 @@ namespace Steampunk
                 button.Draw(gameTime, spriteBatch);
             }
 
-            spriteBatch.Draw(bgLogo, new Vector2((ScreenWidth) - fhLogo.Width - 50, ScreenHeight - fhLogo.Height - 50), Color.White);
-            spriteBatch.Draw(fhLogo, new Vector2((ScreenWidth) - fhLogo.Width - 50, ScreenHeight - fhLogo.Height - 50), Color.Black);
+            spriteBatch.Draw(bgLogo, new Vector2(ScreenWidth - fhLogo.Width - 50, ScreenHeight - fhLogo.Height - 50), Color.White);
+            spriteBatch.Draw(fhLogo, new Vector2(ScreenWidth - fhLogo.Width - 50, ScreenHeight - fhLogo.Height - 50), Color.Black);
             string createdBy2 = "Created by Jane Doe";
             string createdBy = "MMP1, Example University, Multimedia Technology";
             spriteBatch.DrawString(smallCommonFont, createdBy, new Vector2(smallCommonFont.MeasureString(createdBy).X / 2 - 155, ScreenHeight - smallCommonFont.MeasureString(createdBy).Y / 2 - 100), Color.White);
