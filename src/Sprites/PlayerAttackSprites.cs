@@ -61,8 +61,6 @@ namespace Steampunk.Sprites
                     attackTimer = 0f;
                 }
             }
-            else
-                didAttack = playerSprite.DidAttack;
 
             // A plain texture takes precedence. The animation is drawn only on attack frames,
             // rotated by the cursor angle.
