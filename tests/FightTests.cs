@@ -274,6 +274,8 @@ namespace Steampunk.Tests
                     Assert.InRange(Vector2.Distance(centre + direction * 30, hits.Attack.Center.ToVector2()), 0, 6);
                     Step(0.016);
                 }
+                // The swing is kept for Draw, which may skip updates, until Draw has shown it.
+                Assert.True(Get<bool>(Get<List<PlayerAttackSprites>>(game, "_pAttack")[0], "didAttack"));
             }
             finally
             {

@@ -43,14 +43,12 @@ namespace Steampunk.Sprites
 
         public virtual void Draw(SpriteBatch spriteBatch, GameTime gameTime)
         {
-            playerSprite = Sprite.Instance;
-            didAttack |= playerSprite.DidAttack;
-
             cursorManager = CursorManager.CursorInstance;
             float indicatorAngle = cursorManager.CalculatePositionAndAngleForDirectionCursor();
 
-            // The flag stays set from the player's attack until the timer passes 0.1 s, so the swing
-            // shows for that long.
+            // Update sets the flag on the player's attack, and it stays set until the timer passes
+            // 0.1 s, so the swing shows for that long even when frames are drawn less often than
+            // updated.
             if (didAttack)
             {
                 attackTimer += (float)gameTime.ElapsedGameTime.TotalSeconds;
@@ -113,6 +111,7 @@ namespace Steampunk.Sprites
             _animationManager.Update(gameTime);
             playerSprite = Sprite.Instance;
             didAttack = playerSprite.DidAttack;
+            this.didAttack |= didAttack;
 
             // Half the frame width is added on both axes, which centres the point only for square
             // frames.
